@@ -123,9 +123,9 @@ namespace eDocPluginCopyToFolder
             {
                 if (MyUtils.ePort != null)
                 {
-                    bool pluginsOn = false;
                     foreach (string printerName in MyUtils.printerNames)
                     {
+                        bool pluginsOn = false;
                         Interop.eDocPort.ChainsManager chainMgr = MyUtils.ePort.GetChainsManager(printerName);
                         if (chainMgr != null)
                         {

@@ -68,6 +68,7 @@ namespace eDocPluginCopyToFolder
         /// </summary>
         private void dgvPrintersChains_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
+            if (e.RowIndex < 0) return;
             DataGridViewRow row = dgvPrintersChains.Rows[e.RowIndex];
             if (e.ColumnIndex == 2)
             {

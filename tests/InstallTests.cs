@@ -81,6 +81,9 @@ namespace eDocPluginCopyToFolder.Tests
                 MethodInfo click = typeof(DataGridView).GetMethod("OnCellContentClick", BindingFlags.Instance | BindingFlags.NonPublic);
                 foreach (int row in new[] { 0, 1, 1 })
                     click.Invoke(grid, new object[] { new DataGridViewCellEventArgs(2, row) });
+                // A click on a header's text comes with row -1 (Mono's grid does not raise it).
+                typeof(InstallEDocPlugin_Form).GetMethod("dgvPrintersChains_CellContentClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(f, new object[] { grid, new DataGridViewCellEventArgs(2, -1) });
                 Find<Button>(f, "btAdd").PerformClick();
             });
             Program.Main(new[] { "/install", "/printer:Home" });

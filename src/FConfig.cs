@@ -41,7 +41,7 @@ namespace eDocPluginCopyToFolder
 			{
 				if (pparent.Handle != System.IntPtr.Zero)
 				{
-					this.Parent = Control.FromHandle(pparent.Handle);
+					this.Owner = Control.FromHandle(pparent.Handle) as Form;
 				}
 			}
 			catch
@@ -202,6 +202,7 @@ namespace eDocPluginCopyToFolder
                     MessageBox.Show("ERROR: " + sErrMsg + "\n<<" + tbOutFolder.Text + ">>",
                         eDocPluginCopyToFolder.Properties.Resources.pluginTitle);
                     tbOutFolder.Focus();
+                    fbd.Dispose();
                     return;
                 }
                 sDocumentsPath = tbOutFolder.Text;
@@ -215,6 +216,7 @@ namespace eDocPluginCopyToFolder
             {
                 tbOutFolder.Text = fbd.SelectedPath;
             }
+            fbd.Dispose();
         }
 
         private void btCancel_Click(object sender, EventArgs e)
@@ -230,7 +232,7 @@ namespace eDocPluginCopyToFolder
             {
                 // The check ignores case. Text without the scheme gets it prefixed, so
                 // Process.Start hands it to the browser instead of treating it as a file name.
-                if (LLPrinter.Text.ToLower().IndexOf("http://") < 0)
+                if (LLPrinter.Text.ToLower().IndexOf("http://") < 0 && LLPrinter.Text.ToLower().IndexOf("https://") < 0)
                 {
                     Process.Start("http://" + LLPrinter.Text);
                 }
@@ -251,11 +253,11 @@ namespace eDocPluginCopyToFolder
         {
             try
             {
-                // Text without the "mailto: " prefix gets it added, so the shell opens the mail
+                // Text without the "mailto:" prefix gets it added, so the shell opens the mail
                 // client.
-                if (LLMay.Text.ToLower().IndexOf("mailto: ") < 0)
+                if (LLMay.Text.ToLower().IndexOf("mailto:") < 0)
                 {
-                    Process.Start("mailto: " + LLMay.Text);
+                    Process.Start("mailto:" + LLMay.Text);
                 }
                 else
                 {

@@ -13,25 +13,24 @@ namespace eDocPluginCopyToFolder
 
         public void ReadParams()
         {
-            string o_Path = MyUtils.regPath + "\\" +
+            string keyPath = MyUtils.regPath + "\\" +
                 MyUtils.argPrinterAlt;
-            string cDProfPath;
             try
             {
-                using (RegistryKey o_R = Registry.CurrentUser.OpenSubKey(o_Path))
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyPath))
                 {
-                    if (o_R != null)
+                    if (key != null)
                     {
                         try
                         {
                             // A value of another registry type fails the cast, and the catch keeps
                             // the previous value.
-                            outputFolder = (string)o_R.GetValue("outputFolder", "");
+                            outputFolder = (string)key.GetValue("outputFolder", "");
                         }
                         catch
                         {
                         }
-                        o_R.Close();
+                        key.Close();
                     }
                 }
             }
@@ -39,33 +38,31 @@ namespace eDocPluginCopyToFolder
             {
             }
 
-            cDProfPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-
             // A missing, empty or blank value falls back to the user's Documents folder.
             if (outputFolder.Trim().Length == 0)
             {
-                outputFolder = cDProfPath;
+                outputFolder = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             }
         }
 
         public void SaveParams()
         {
-            string o_Path = MyUtils.regPath + "\\" +
+            string keyPath = MyUtils.regPath + "\\" +
                 MyUtils.argPrinterAlt;
             try
             {
                 // CreateSubKey also opens an existing key, so the first save for a printer needs
                 // no separate create step.
-                using (RegistryKey o_R = Registry.CurrentUser.CreateSubKey(o_Path))
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(keyPath))
                 {
                     try
                     {
-                        o_R.SetValue("outputFolder", outputFolder);
+                        key.SetValue("outputFolder", outputFolder);
                     }
                     catch
                     {
                     }
-                    o_R.Close();
+                    key.Close();
                 }
             }
             catch

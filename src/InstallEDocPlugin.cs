@@ -95,7 +95,7 @@ namespace eDocPluginCopyToFolder
         /// </summary>
         private void AddPlugin_ToSelectedChains(bool showDialog)
         {
-            List<PCItem> tDict = null;
+            List<PCItem> chains = null;
             if (showDialog)
             {
                 InstallEDocPlugin_Form fi = new InstallEDocPlugin_Form();
@@ -103,13 +103,13 @@ namespace eDocPluginCopyToFolder
                 {
                     return;
                 }
-                tDict = MyUtils.chainsToAdd.List;
+                chains = MyUtils.chainsToAdd.List;
             }
             else
             {
-                tDict = MyUtils.chainsWithoutPlugin.List;
+                chains = MyUtils.chainsWithoutPlugin.List;
             }
-            if (tDict != null) AddPluginToChains(tDict);
+            if (chains != null) AddPluginToChains(chains);
         }
 
         /// <summary>
@@ -132,8 +132,8 @@ namespace eDocPluginCopyToFolder
                             chainMgr.ReadSettings();
                             if (chainMgr.GetChainsCount() > 0)
                             {
-                                List<PCItem> tDict = MyUtils.chainsWithPlugin.ListPrinter(printerName);
-                                if (tDict.Count == 0)
+                                List<PCItem> printerChainsWithPlugin = MyUtils.chainsWithPlugin.ListPrinter(printerName);
+                                if (printerChainsWithPlugin.Count == 0)
                                 {
                                     // With no current chain set, the first chain is used.
                                     if (chainMgr.currentChain == "") 
@@ -210,7 +210,7 @@ namespace eDocPluginCopyToFolder
 
         private void AddPlugin_UiLevel_2()
         {
-            if (!(uiLevel == 2)) return;
+            if (uiLevel != 2) return;
             // uiLevel 2 always implies silent, whatever the constructor received.
             silentPlugin = true;
             if (!forceAddPlugin) return;

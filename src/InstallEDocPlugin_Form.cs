@@ -64,18 +64,18 @@ namespace eDocPluginCopyToFolder
 
         /// <summary>
         /// EditMode is EditProgrammatically, so the check box does not toggle by itself and this
-        /// handler flips it. Column 2 is colAdd.
+        /// handler flips it.
         /// </summary>
         private void dgvPrintersChains_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex < 0) return;
             DataGridViewRow row = dgvPrintersChains.Rows[e.RowIndex];
-            if (e.ColumnIndex == 2)
+            if (e.ColumnIndex == colAdd.Index)
             {
-                bool dataIs = true;
-                if (row.Cells["colAdd"].Value == null) dataIs = false;
-                else dataIs = (bool)row.Cells["colAdd"].Value;
-                row.Cells["colAdd"].Value = !dataIs;
+                bool isTicked = true;
+                if (row.Cells["colAdd"].Value == null) isTicked = false;
+                else isTicked = (bool)row.Cells["colAdd"].Value;
+                row.Cells["colAdd"].Value = !isTicked;
             }
         }
 

@@ -120,9 +120,7 @@ namespace eDocPluginCopyToFolder
             this.ApplicationVersion = GetVersion();
             // The designer size is captured before LoadPosition and passed to it as the default
             // size.
-            int df_Width = this.Width;
-            int df_Height = this.Height;
-            WindowsPosition.LoadPosition(MyUtils.posCoords, "Coords", this, df_Width, df_Height);
+            WindowsPosition.LoadPosition(MyUtils.posCoords, "Coords", this, this.Width, this.Height);
             WindowState = System.Windows.Forms.FormWindowState.Normal;
             // TopMost stays on only until the first timer tick, about a third of a second. This
             // lifts the dialog to the front without keeping it above other windows afterwards.
@@ -163,7 +161,6 @@ namespace eDocPluginCopyToFolder
         {
             if (cfg != null)
             {
-                string sDocumentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 string sErrMsg = "";
                 // An empty box leaves cfg.outputFolder unchanged. An invalid path keeps the dialog
                 // open with focus on the box.
